@@ -11,6 +11,8 @@ using Microsoft.Win32;
 using StreamEngineService_Installer.Models;
 using StreamEngineService_Installer.VIEWMODEL;
 
+// Burn's managed host loads the assembly that BootstrapperCore.config names and starts this class.
+[assembly: BootstrapperApplication(typeof(StreamEngineService_Installer.CustomBootstrapperApplication))]
 
 namespace StreamEngineService_Installer
 {
@@ -236,8 +238,10 @@ namespace StreamEngineService_Installer
 					// Settings are copied before the services stop. If the frame service process
 					// still cannot be killed, the update is cancelled.
 					Tool.KillProcessesByName(VERSIONFILENAME);
-					RegistryTool.CopyAllSetting(SettingValueKind.Audio, true);
-					RegistryTool.CopyAllSetting(SettingValueKind.Video, true);
+					RegistryTool.CopyAllSetting(4, true);
+					RegistryTool.CopyAllSetting(3, true);
+					RegistryTool.CopyAllSetting(5, true);
+					RegistryTool.CopyAllSetting(6, true);
 					Tool.ExecuteNet("net", "stop " + FRAMESERVICENAME, -1);
 					Tool.ExecuteNet("net", "stop " + APOSERVICENAME, -1);
 					if (!Tool.KillProcessesByName(FRAMESERVICENAME))

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using StreamEngineService_Installer.Style.Control;
-using StreamEngineService_Installer.ViewModel;
 using StreamEngineService_Installer.View;
 using StreamEngineService_Installer.Properties;
 

@@ -34,7 +34,7 @@ namespace StreamEngineService_Installer.TOOL
                 string strFormKey = "CamEnginestmp";
                 string strToKey = "CamEngines";
 
-                if (nCurrentVersion == (int)StreamEngineEditionSetting.AP_ENGINE)   //if current is Ap version, we need to copy new to tmp , move tmp to new
+                if (nCurrentVersion == (int)StreamEngineServiceVersion.StreamEngineAp)   //if current is Ap version, we need to copy new to tmp , move tmp to new
                 {
                     if (bIsCopyToTemp)
                     {
@@ -47,7 +47,7 @@ namespace StreamEngineService_Installer.TOOL
                         strFormKey = "CamEngineAptmp";
                     }
                 }
-                else if (nCurrentVersion == (int)StreamEngineEditionSetting.V2_ENGINE)   //if current is V2 version, we need to copy new to tmp , move tmp to new
+                else if (nCurrentVersion == (int)StreamEngineServiceVersion.StreamEngineService)   //if current is V2 version, we need to copy new to tmp , move tmp to new
                 {
                     if (bIsCopyToTemp)
                     {
@@ -60,7 +60,7 @@ namespace StreamEngineService_Installer.TOOL
                         strToKey = "CamEngines";
                     }
                 }
-                else if (nCurrentVersion == (int)StreamEngineEditionSetting.V3_ENGINE)   //if current is V3 version, we need to copy new to tmp , move tmp to new
+                else if (nCurrentVersion == (int)StreamEngineServiceVersion.CamEngineV3)   //if current is V3 version, we need to copy new to tmp , move tmp to new
                 {
                     if (bIsCopyToTemp)
                     {
@@ -73,7 +73,7 @@ namespace StreamEngineService_Installer.TOOL
                         strToKey = "CamEngineV3";
                     }
                 }
-                else if (nCurrentVersion == (int)StreamEngineEditionSetting.V4_ENGINE)   //if current is V4 version, we need to copy new to tmp , move tmp to new
+                else if (nCurrentVersion == (int)StreamEngineServiceVersion.CamEngineV4)   //if current is V4 version, we need to copy new to tmp , move tmp to new
                 {
                     if (bIsCopyToTemp)
                     {
@@ -275,7 +275,7 @@ namespace StreamEngineService_Installer.TOOL
                 FindRECentral3KeyAndDelete(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Installer\UserData\S-1-5-18\Components");
                 FindRECentral3DisPlayNameAndDelete(@"SOFTWARE\Classes\Installer\Dependencies");
                 FindRECentral3DisPlayNameAndDelete(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Uninstall");
-                if (ViewModel.Singleton.InstallViewModel.bUpdateAudioReg)
+                if (Singleton.InstallViewModel.bUpdateAudioReg)
                 {
                     try
                     {
@@ -288,11 +288,11 @@ namespace StreamEngineService_Installer.TOOL
                         {
                             // Status 0 deletes the value, 1 writes 1, and any other status writes
                             // 0.
-                            if (ViewModel.Singleton.InstallViewModel.nAudioKeyStatus == 0)
+                            if (Singleton.InstallViewModel.nAudioKeyStatus == 0)
                             {
                                 regAudio.DeleteValue(KEY_DISABLE_PROT_DG);
                             }
-                            else if (ViewModel.Singleton.InstallViewModel.nAudioKeyStatus == 1)
+                            else if (Singleton.InstallViewModel.nAudioKeyStatus == 1)
                             {
                                 regAudio.SetValue(KEY_DISABLE_PROT_DG, 1);
                             }

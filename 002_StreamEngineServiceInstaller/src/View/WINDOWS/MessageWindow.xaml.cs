@@ -58,7 +58,11 @@ namespace StreamEngineService_Installer.View.WINDOWS
             NONE = -1,
             RIGHT,
             CENTER,
-            LEFT
+            LEFT,
+            /// <summary>
+            /// The right button, which holds OK in the dialogs that have one.
+            /// </summary>
+            OK = RIGHT
         }
 
         Button m_btnClick = Button.NONE;

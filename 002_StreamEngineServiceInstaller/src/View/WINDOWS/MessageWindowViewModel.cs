@@ -9,7 +9,7 @@ namespace StreamEngineService_Installer.View.WINDOWS
     /// State for MessageWindow; each setter raises change notification under the exact name used in
     /// the XAML bindings.
     /// </summary>
-    public class MessageWindowViewModel : ViewModel
+    public class MessageWindowViewModel : PropertyNotifyBase
     {
         private bool m_bShowCheckBox = false;
         private bool m_bTextOnly = false;
