@@ -223,7 +223,7 @@ namespace StreamEngineService_Installer.TOOL
                 {
                     // Subkey names are read once, before any deletion inside the loop.
                     string[] SubKeyName = key.GetSubKeyNames();
-                    for (int i = 0; i < (key.SubKeyCount);i++)
+                    for (int i = 0; i < SubKeyName.Length; i++)
                     {
                         RegistryKey key2 = Registry.LocalMachine.OpenSubKey(strPath + "\\" + SubKeyName[i]);
                         if (key2 != null)
