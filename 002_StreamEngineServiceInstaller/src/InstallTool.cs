@@ -83,8 +83,6 @@ namespace StreamEngineService_Installer
 
         public static string CamEngineServiceName = "CamEngineService";
 
-        private static bool bIsX64Os = Environment.Is64BitOperatingSystem;
-
         public static void DebugView(string strMessage)
         {
             Trace.WriteLine("[CamEngineInstaller] " + strMessage);
@@ -92,9 +90,8 @@ namespace StreamEngineService_Installer
 
         public static bool CheckIsX64Os()
         {
-            bIsX64Os = Environment.Is64BitOperatingSystem;
-            DebugView("CheckIsX64Os: " + bIsX64Os);
-            return bIsX64Os;
+            DebugView("CheckIsX64Os: " + Environment.Is64BitOperatingSystem);
+            return Environment.Is64BitOperatingSystem;
         }
 
         public static bool CheckOsIsWin10()
@@ -288,7 +285,7 @@ namespace StreamEngineService_Installer
         /// </summary>
         public static bool RegistGraph(string strPath, bool bRegister)
         {
-            string strSystem = Environment.GetFolderPath(bIsX64Os && strPath.Contains("\\x86\\") ? Environment.SpecialFolder.SystemX86 : Environment.SpecialFolder.System);
+            string strSystem = Environment.GetFolderPath(Environment.Is64BitOperatingSystem && strPath.Contains("\\x86\\") ? Environment.SpecialFolder.SystemX86 : Environment.SpecialFolder.System);
             return Execute(Path.Combine(strSystem, "regsvr32.exe"), (bRegister ? "/s " : "/s /u ") + strPath, true, 10000, true);
         }
 
