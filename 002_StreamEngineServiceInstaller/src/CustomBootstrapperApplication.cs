@@ -48,7 +48,7 @@ namespace StreamEngineService_Installer
 
 	public class CustomBootstrapperApplication : BootstrapperApplication
 	{
-		private const string NAME_INSTALLER_NAME = "CamEngine";
+		internal const string NAME_INSTALLER_NAME = "CamEngine";
 		private const string DISPLAY_NAME = "DorteRo CamEngine";
 		private const string VERSIONFILENAME = "CamEngineV4";
 		private const string FRAMESERVICENAME = "CamEngineService";

@@ -406,7 +406,7 @@ namespace StreamEngineService_Installer
         }
 
         /// <summary>
-        /// The installed AVerMedia drivers, from the uninstall entries of both registry views.
+        /// The installed drivers of the engine's maker, from the uninstall entries of both registry views.
         /// </summary>
         public static void GetAVerDriverInfo(ref List<DriverInfo> lstInfo)
         {
@@ -482,7 +482,7 @@ namespace StreamEngineService_Installer
 
         private static MessageWindow.Button ShowMessage(MessageWindow.MessageType type, string strTitleKey, string strMessage, params string[] buttonKeys)
         {
-            return NewMessage(type, Text(strTitleKey), strMessage, buttonKeys).ShowDialogEx();
+            return NewMessage(type, String.Format(Text(strTitleKey), CustomBootstrapperApplication.NAME_INSTALLER_NAME), strMessage, buttonKeys).ShowDialogEx();
         }
     }
 }
