@@ -82,8 +82,6 @@ namespace System.Management
             this.objects = objects;
         }
 
-        public int Count { get { return objects.Count; } }
-
         public IEnumerator GetEnumerator()
         {
             return objects.GetEnumerator();
@@ -130,7 +128,7 @@ namespace System.Management
             {
                 throw new ManagementException("Method not found: " + methodName);
             }
-            var keys = args[0] as string[] ?? Properties.Keys.Where(k => k.StartsWith("DEVPKEY_")).ToArray();
+            var keys = (string[])args[0];
             args[1] = keys.Where(k => Properties.ContainsKey(k)).Select(k =>
             {
                 var property = new ManagementBaseObject();
