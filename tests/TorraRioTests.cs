@@ -164,6 +164,7 @@ namespace Tests
             {
                 Marshal.FreeHGlobal(buffer);
             }
+            Assert.False(PCIeUSBInfo.GetUsbControllerNameW(IntPtr.Zero));
         }
 
         [Fact]

@@ -166,7 +166,7 @@ namespace TorraRio
             }
             catch (Exception ex)
             {
-
+                return false;
             }
 
             return true;
