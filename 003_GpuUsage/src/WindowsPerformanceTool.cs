@@ -53,7 +53,14 @@ namespace GpuUsage
                 category = new PerformanceCounterCategory("GPU Engine");
                 counterNames = category.GetInstanceNames();
 
-                // Clearing first lets InitGpuUsage run again without counting an instance twice.
+                // The counters of an earlier scan are disposed, then cleared, so InitGpuUsage can run
+                // again without counting an instance twice or keeping the old counters open.
+                foreach (List<PerformanceCounter> counters in new[] { gpuCounters_engtype_3D, gpuCounters_engtype_Cuda, gpuCounters_engtype_Compute_0,
+                    gpuCounters_engtype_Compute_1, gpuCounters_engtype_VR, gpuCounters_engtype_Copy, gpuCounters_engtype_LegacyOverlay,
+                    gpuCounters_engtype_VideoDecode, gpuCounters_engtype_Security, gpuCounters_engtype_VideoEncode, gpuCounters_engtype_Graphics_1 })
+                {
+                    counters.ForEach(counter => counter.Dispose());
+                }
                 gpuCounters_engtype_3D.Clear();
 		gpuCounters_engtype_Cuda.Clear();
                 gpuCounters_engtype_Compute_0.Clear();
