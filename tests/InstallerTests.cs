@@ -74,6 +74,9 @@ namespace Tests
             memory.SendCurrentState("[Run][Downloading]");
             memory.SendCurrentState("[Done]");
             Assert.Equal("[Done]" + new string('\0', 26), Read("CamEngineInstallerUpdateState"));
+            memory.SendCurrentPersent(100);
+            memory.SendCurrentPersent(5);
+            Assert.Equal("5" + new string('\0', 31), Read("CamEngineInstallerUpdateProgress"));
 
             memory.bIsInstallOrUpdate = false;
             memory.SendCurrentState("[Run][Cancel]");

@@ -124,7 +124,7 @@ namespace StreamEngineService_Installer
             {
                 // Opened writable because the one-shot flag is deleted after reading, whatever its
                 // value, so it affects a single run only.
-                RegistryKey MasterKey = Registry.CurrentUser.OpenSubKey("SOFTWARE\\DorteRo\\CamEngines", true);
+                using RegistryKey MasterKey = Registry.CurrentUser.OpenSubKey("SOFTWARE\\DorteRo\\CamEngines", true);
                 if (MasterKey != null)
                 {
                     var cValue = MasterKey.GetValue("silentinstall");

@@ -27,8 +27,8 @@ namespace StreamEngineService_Installer
             // Both values go through ToString and Parse with the same culture's number format, so
             // any boxed numeric type is accepted. A value whose text is not a number throws
             // FormatException.
-            var w = double.Parse(values[0].ToString(), culture.NumberFormat);
-            var h = double.Parse(values[1].ToString(), culture.NumberFormat);
+            var w = double.Parse(System.Convert.ToString(values[0], culture), culture.NumberFormat);
+            var h = double.Parse(System.Convert.ToString(values[1], culture), culture.NumberFormat);
             
             // If values[1] is NaN, the result is NaN. The clamp below does not catch it, because
             // NaN < 0 is false.

@@ -23,7 +23,7 @@ namespace StreamEngineService_Installer.TOOL
             try
             {
 
-                RegistryKey AVerRegKey = Registry.CurrentUser.OpenSubKey(@"SOFTWARE\DorteRo\", true);
+                using RegistryKey AVerRegKey = Registry.CurrentUser.OpenSubKey(@"SOFTWARE\DorteRo\", true);
                 if (AVerRegKey == null)
                 {
                     return false;
@@ -120,10 +120,10 @@ namespace StreamEngineService_Installer.TOOL
             string keyNameToCopy, string newKeyName)
         {
             // Create new key name.
-            RegistryKey destinationKey = parentKey.CreateSubKey(newKeyName);
+            using RegistryKey destinationKey = parentKey.CreateSubKey(newKeyName);
 
             // Open the source key with read permission.
-            RegistryKey sourceKey = parentKey.OpenSubKey(keyNameToCopy);
+            using RegistryKey sourceKey = parentKey.OpenSubKey(keyNameToCopy);
 
             // Copy registry Tree.
             RecurseCopyKey(sourceKey, destinationKey);
@@ -139,7 +139,7 @@ namespace StreamEngineService_Installer.TOOL
             //copy values under root directory
             foreach (string name in sourceKey.GetValueNames())
             {
-                object objValue = sourceKey.GetValue(name);
+                object objValue = sourceKey.GetValue(name, null, RegistryValueOptions.DoNotExpandEnvironmentNames);
                 // Passing the stored kind preserves the value type. For example, a DWORD stays a
                 // DWORD and does not have its kind inferred from the boxed object.
                 RegistryValueKind valKind = sourceKey.GetValueKind(name);
@@ -150,8 +150,8 @@ namespace StreamEngineService_Installer.TOOL
             foreach (string keySourceName in sourceKey.GetSubKeyNames())
             {
                 // Get new key name.
-                RegistryKey sourceSubKey = sourceKey.OpenSubKey(keySourceName);
-                RegistryKey destSubKey = destinationKey.CreateSubKey(keySourceName);
+                using RegistryKey sourceSubKey = sourceKey.OpenSubKey(keySourceName);
+                using RegistryKey destSubKey = destinationKey.CreateSubKey(keySourceName);
 
                 // recurse next level
                 RecurseCopyKey(sourceSubKey, destSubKey);
@@ -188,13 +188,13 @@ namespace StreamEngineService_Installer.TOOL
         {
             try
             {
-                RegistryKey key = Registry.LocalMachine.OpenSubKey(strPath);
+                using RegistryKey key = Registry.LocalMachine.OpenSubKey(strPath);
                 if (key != null)
                 {
                     string[] SubKeyName = key.GetSubKeyNames();
                     for (int i = 0; i < (key.SubKeyCount);i++)
                     {
-                        RegistryKey key2 = Registry.LocalMachine.OpenSubKey(strPath + "\\" + SubKeyName[i]);
+                        using RegistryKey key2 = Registry.LocalMachine.OpenSubKey(strPath + "\\" + SubKeyName[i]);
                         if (key2 != null)
                         {
                             string[] ValueName = key2.GetValueNames();
@@ -218,21 +218,21 @@ namespace StreamEngineService_Installer.TOOL
         {
             try
             {
-                RegistryKey key = Registry.LocalMachine.OpenSubKey(strPath);
+                using RegistryKey key = Registry.LocalMachine.OpenSubKey(strPath);
                 if (key != null)
                 {
                     // Subkey names are read once, before any deletion inside the loop.
                     string[] SubKeyName = key.GetSubKeyNames();
                     for (int i = 0; i < SubKeyName.Length; i++)
                     {
-                        RegistryKey key2 = Registry.LocalMachine.OpenSubKey(strPath + "\\" + SubKeyName[i]);
+                        using RegistryKey key2 = Registry.LocalMachine.OpenSubKey(strPath + "\\" + SubKeyName[i]);
                         if (key2 != null)
                         {
                             object pDisplayName = key2.GetValue("DisplayName");
                             string strDisplayName = pDisplayName as string;
                             if ((!string.IsNullOrEmpty(strDisplayName)) && strDisplayName.Contains(STREAM_ENGINE_PATH))
                             {
-                                key2 = null;
+                                key2.Close();
                                 DeleteSubKeyTree(0, strPath + "\\" + SubKeyName[i]);
                             }
                         }
@@ -282,8 +282,8 @@ namespace StreamEngineService_Installer.TOOL
                         DeleteSubKeyTree(1, @"SOFTWARE\DorteRo\APOService");
                         // Opens the 64-bit view so that a 32-bit process reaches the real Audio
                         // key and not its WOW6432Node copy.
-                        RegistryKey regParent64 = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry64);
-                        RegistryKey regAudio = regParent64.OpenSubKey(AUDIO_REG_KEY, true);
+                        using RegistryKey regParent64 = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry64);
+                        using RegistryKey regAudio = regParent64.OpenSubKey(AUDIO_REG_KEY, true);
                         if (regAudio != null)
                         {
                             // Status 0 deletes the value, 1 writes 1, and any other status writes

@@ -119,12 +119,18 @@ namespace StreamEngineService_Installer.TOOL
             {
                 return;
             }
-            // Sent as decimal text without a preceding zero fill. For example, 42 becomes the two
-            // bytes "42".
+            // Sent as decimal text after a zero fill, so 5 sent after 100 does not read "500". For
+            // example, 42 becomes the two bytes "42".
             StringBuilder sb = new StringBuilder(progressValue + "");
             Tool.DebugView("[SendCurrentPersent]" + progressValue);
             byte[] inBuffer = Encoding.UTF8.GetBytes(sb.ToString());
+            byte[] bClear = new byte[size];
 
+            using (MemoryMappedViewStream writeStream = mmfSendInstallerProgress.CreateViewStream(0, bClear.Length))
+            {
+                BinaryWriter writer = new BinaryWriter(writeStream);
+                writer.Write(bClear, 0, bClear.Length);
+            }
             using (MemoryMappedViewStream writeStream = mmfSendInstallerProgress.CreateViewStream(0, inBuffer.Length))
             {
                 BinaryWriter writer = new BinaryWriter(writeStream);
